@@ -100,9 +100,9 @@ namespace Galrora.LFS.File.Setup
                     throw new Exception("The value " + value.ToString() +
                         " too large. Maximum is " + _max.ToString());
 
-                // The cast truncates toward zero, so a value between steps rounds down, and
-                // reading back may give a slightly smaller value.
-                _baseValue = (UInt64)
+                // Rounds to the nearest base step, so a value a hair under a step, as a round
+                // trip through double or decimal gives, keeps that step.
+                _baseValue = (UInt64)Math.Round
                     ((((value - _min) / (_max - _min)) *
                     ((double)_baseMax - (double)_baseMin)) +
                     (double)_baseMin);

@@ -40,8 +40,8 @@ namespace Galrora.LFS.File.Setup
         {
             _location = location;
             _tyrePressure.Value = copyFrom.TyrePressure.Value;
-            // Copying through Value truncates when converting back, so the copied base value can
-            // land a step below the source.
+            // Copying through Value rounds back to the nearest base step, so the copy keeps the
+            // source's base value.
             _camber.Value = copyFrom.Camber.Value;
         }
 
