@@ -76,11 +76,12 @@ namespace Galrora.LFS.File.Setup
             get { return _type; }
             set
             {
-                // The result of Enum.IsDefined is discarded, so any DiffTypeEnum value is stored
-                // for every location.
+                // A centre diff takes only the types that CentralDiffTypeEnum lists.
                 if (Location == DiffLocationEnum.Centre)
                 {
-                    Enum.IsDefined(typeof(CentralDiffTypeEnum), (int)value);
+                    if (!Enum.IsDefined(typeof(CentralDiffTypeEnum), (int)value))
+                        throw new Exception("The diff type " + value.ToString() +
+                            " is not available on a central diff.");
                 }
                 _type = value;
             }

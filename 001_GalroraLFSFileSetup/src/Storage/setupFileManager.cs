@@ -146,138 +146,144 @@ namespace Galrora.LFS.File.Setup.Storage
 
 			FileStream fs = fi.OpenRead();
 
-			if (ReadString(fs, SetupFileManager.FileHeader.Length) != SetupFileManager.FileHeader)
+			// The finally closes the file however the read ends.
+			try
+			{
+				if (ReadString(fs, SetupFileManager.FileHeader.Length) != SetupFileManager.FileHeader)
+				{
+					fs.Close();
+					throw new Exception("The file did not have the expected header of an LFS setup file.");
+				}
+
+				// Each zero run below is checked by EatZeroBytes. A nonzero byte there throws, so a
+				// changed layout fails instead of shifting every later field.
+				EatZeroBytes(fs, 1);
+
+				if (ReadByte(fs) != SetupFileManager.ExpectedVersion)
+				{
+					fs.Close();
+					throw new Exception("The file did not have a version number that is supported by this reader.");
+				}
+
+				if (ReadByte(fs) != SetupFileManager.ExpectedRevision)
+				{
+					fs.Close();
+					throw new Exception("The file did not have a revision number that is supported by this reader.");
+				}
+
+				EatZeroBytes(fs, 3);
+
+				Setup setup = new Setup(carType, fi.DirectoryName, setupName);
+
+				// Flags byte. Bits other than 0 and 1 are ignored here.
+				byte value = ReadByte(fs);
+
+				setup.Geometry.IsSymmetrical = ((value & SymmetricalSetup) == SymmetricalSetup);
+				setup.TractionControl.Enabled = ((value & TractionControlEnabled) == TractionControlEnabled);
+				EatZeroBytes(fs, 2);
+
+				setup.TyreBrand = (TyreBrandEnum)ReadByte(fs);
+				setup.Brakes.BrakeStrength.Value = ReadFloat(fs);
+				setup.Downforce.RearWingAngle.Value = ReadByte(fs);
+				setup.Downforce.FrontWingAngle.Value = ReadByte(fs);
+				EatZeroBytes(fs, 2);
+
+				setup.Geometry.MaxSteeringLock.Value = ReadByte(fs);
+				setup.Geometry.ParallelSteer.Value = ReadByte(fs);
+				setup.Brakes.BrakeBalance.Value = ReadByte(fs);
+				setup.Brakes.EngineBrakeReduction.Value = ReadByte(fs);
+
+				setup.Diffs.Diff(DiffLocationEnum.Centre).Type = (DiffTypeEnum)ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Centre).ViscousTorque.Value = ReadByte(fs);
+				// Padding sits between viscous torque and torque split; the writer emits the same
+				// zero.
+				EatZeroBytes(fs, 1);
+				setup.Diffs.Diff(DiffLocationEnum.Centre).TorqueSplit.Value = ReadByte(fs);
+
+				// Gear 7 comes before the final drive and gears 1 to 6 in the file, so this order must
+				// stay as it is.
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear7).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.FinalDrive).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear1).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear2).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear3).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear4).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear5).Ratio.BaseValue = ReadUshort(fs);
+				setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear6).Ratio.BaseValue = ReadUshort(fs);
+
+				// Front seat is in bits 0-1, rear left 2-3, rear centre 4-5, rear right 6-7. Each
+				// shift moves the next seat into the low two bits.
+				value = ReadByte(fs);
+				setup.Passengers.SetPassenger(PassengerLocationEnum.Front, (PassengerTypeEnum)(value & PassengerMask));
+				value >>= 2;
+				setup.Passengers.SetPassenger(PassengerLocationEnum.RearLeft, (PassengerTypeEnum)(value & PassengerMask));
+				value >>= 2;
+				setup.Passengers.SetPassenger(PassengerLocationEnum.RearCentre, (PassengerTypeEnum)(value & PassengerMask));
+				value >>= 2;
+				setup.Passengers.SetPassenger(PassengerLocationEnum.RearRight, (PassengerTypeEnum)(value & PassengerMask));
+
+				setup.RoofPosition = (RoofPositionEnum)ReadByte(fs);
+
+				setup.TractionControl.Slip.BaseValue = ReadByte(fs);
+				setup.TractionControl.EngageSpeed.Value = ReadByte(fs);
+
+				// The rear block comes before the front block. Both blocks share one layout, except
+				// that the rear has a zero byte where the front stores caster.
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringTravel.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringStiffness.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).CompressionDamping.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).ReboundDamping.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).AntiRollBarStiffness.Value = ReadFloat(fs);
+
+				EatZeroBytes(fs, 4);
+
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).ToeIn.BaseValue = ReadByte(fs);
+				// This byte is caster on the front axle; on the rear it must be zero.
+				EatZeroBytes(fs, 1);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).TyreType = (TyreTypeEnum)ReadByte(fs);
+				EatZeroBytes(fs, 1);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.Camber.BaseValue = ReadByte(fs);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.Camber.BaseValue = ReadByte(fs);
+				EatZeroBytes(fs, 2);
+
+				setup.Diffs.Diff(DiffLocationEnum.Rear).Type = (DiffTypeEnum)ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Rear).ViscousTorque.Value = ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Rear).PowerLocking.Value = ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Rear).CoastLocking.Value = ReadByte(fs);
+
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.TyrePressure.Value = ReadUshort(fs);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.TyrePressure.Value = ReadUshort(fs);
+
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringTravel.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringStiffness.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).CompressionDamping.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value = ReadFloat(fs);
+				setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).AntiRollBarStiffness.Value = ReadFloat(fs);
+
+				EatZeroBytes(fs, 4);
+
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).ToeIn.BaseValue = ReadByte(fs);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).Caster.BaseValue = ReadByte(fs);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).TyreType = (TyreTypeEnum)ReadByte(fs);
+				EatZeroBytes(fs, 1);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.Camber.BaseValue = ReadByte(fs);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.Camber.BaseValue = ReadByte(fs);
+				EatZeroBytes(fs, 2);
+
+				setup.Diffs.Diff(DiffLocationEnum.Front).Type = (DiffTypeEnum)ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Front).ViscousTorque.Value = ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Front).PowerLocking.Value = ReadByte(fs);
+				setup.Diffs.Diff(DiffLocationEnum.Front).CoastLocking.Value = ReadByte(fs);
+
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.TyrePressure.Value = ReadUshort(fs);
+				setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.TyrePressure.Value = ReadUshort(fs);
+
+				return setup;
+			}
+			finally
 			{
 				fs.Close();
-				throw new Exception("The file did not have the expected header of an LFS setup file.");
 			}
-
-			// Each zero run below is checked by EatZeroBytes. A nonzero byte there throws, so a
-			// changed layout fails instead of shifting every later field.
-			EatZeroBytes(fs, 1);
-
-			if (ReadByte(fs) != SetupFileManager.ExpectedVersion)
-			{
-				fs.Close();
-				throw new Exception("The file did not have a version number that is supported by this reader.");
-			}
-
-			if (ReadByte(fs) != SetupFileManager.ExpectedRevision)
-			{
-				fs.Close();
-				throw new Exception("The file did not have a revision number that is supported by this reader.");
-			}
-
-			EatZeroBytes(fs, 3);
-
-			Setup setup = new Setup(carType, fi.DirectoryName, setupName);
-
-			// Flags byte. Bits other than 0 and 1 are ignored here.
-			byte value = ReadByte(fs);
-
-			setup.Geometry.IsSymmetrical = ((value & SymmetricalSetup) == SymmetricalSetup);
-			setup.TractionControl.Enabled = ((value & TractionControlEnabled) == TractionControlEnabled);
-			EatZeroBytes(fs, 2);
-
-			setup.TyreBrand = (TyreBrandEnum)ReadByte(fs);
-			setup.Brakes.BrakeStrength.Value = ReadFloat(fs);
-			setup.Downforce.RearWingAngle.Value = ReadByte(fs);
-			setup.Downforce.FrontWingAngle.Value = ReadByte(fs);
-			EatZeroBytes(fs, 2);
-
-			setup.Geometry.MaxSteeringLock.Value = ReadByte(fs);
-			setup.Geometry.ParallelSteer.Value = ReadByte(fs);
-			setup.Brakes.BrakeBalance.Value = ReadByte(fs);
-			setup.Brakes.EngineBrakeReduction.Value = ReadByte(fs);
-
-			setup.Diffs.Diff(DiffLocationEnum.Centre).Type = (DiffTypeEnum)ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Centre).ViscousTorque.Value = ReadByte(fs);
-			// Padding sits between viscous torque and torque split; the writer emits the same
-			// zero.
-			EatZeroBytes(fs, 1);
-			setup.Diffs.Diff(DiffLocationEnum.Centre).TorqueSplit.Value = ReadByte(fs);
-
-			// Gear 7 comes before the final drive and gears 1 to 6 in the file, so this order must
-			// stay as it is.
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear7).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.FinalDrive).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear1).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear2).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear3).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear4).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear5).Ratio.BaseValue = ReadUshort(fs);
-			setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear6).Ratio.BaseValue = ReadUshort(fs);
-
-			// Front seat is in bits 0-1, rear left 2-3, rear centre 4-5, rear right 6-7. Each
-			// shift moves the next seat into the low two bits.
-			value = ReadByte(fs);
-			setup.Passengers.SetPassenger(PassengerLocationEnum.Front, (PassengerTypeEnum)(value & PassengerMask));
-			value >>= 2;
-			setup.Passengers.SetPassenger(PassengerLocationEnum.RearLeft, (PassengerTypeEnum)(value & PassengerMask));
-			value >>= 2;
-			setup.Passengers.SetPassenger(PassengerLocationEnum.RearCentre, (PassengerTypeEnum)(value & PassengerMask));
-			value >>= 2;
-			setup.Passengers.SetPassenger(PassengerLocationEnum.RearRight, (PassengerTypeEnum)(value & PassengerMask));
-
-			setup.RoofPosition = (RoofPositionEnum)ReadByte(fs);
-
-			setup.TractionControl.Slip.BaseValue = ReadByte(fs);
-			setup.TractionControl.EngageSpeed.Value = ReadByte(fs);
-
-			// The rear block comes before the front block. Both blocks share one layout, except
-			// that the rear has a zero byte where the front stores caster.
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringTravel.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringStiffness.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).CompressionDamping.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).ReboundDamping.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).AntiRollBarStiffness.Value = ReadFloat(fs);
-
-			EatZeroBytes(fs, 4);
-
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).ToeIn.BaseValue = ReadByte(fs);
-			// This byte is caster on the front axle; on the rear it must be zero.
-			EatZeroBytes(fs, 1);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).TyreType = (TyreTypeEnum)ReadByte(fs);
-			EatZeroBytes(fs, 1);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.Camber.BaseValue = ReadByte(fs);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.Camber.BaseValue = ReadByte(fs);
-			EatZeroBytes(fs, 2);
-
-			setup.Diffs.Diff(DiffLocationEnum.Rear).Type = (DiffTypeEnum)ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Rear).ViscousTorque.Value = ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Rear).PowerLocking.Value = ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Rear).CoastLocking.Value = ReadByte(fs);
-
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.TyrePressure.Value = ReadUshort(fs);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.TyrePressure.Value = ReadUshort(fs);
-
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringTravel.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringStiffness.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).CompressionDamping.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value = ReadFloat(fs);
-			setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).AntiRollBarStiffness.Value = ReadFloat(fs);
-
-			EatZeroBytes(fs, 4);
-
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).ToeIn.BaseValue = ReadByte(fs);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).Caster.BaseValue = ReadByte(fs);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).TyreType = (TyreTypeEnum)ReadByte(fs);
-			EatZeroBytes(fs, 1);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.Camber.BaseValue = ReadByte(fs);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.Camber.BaseValue = ReadByte(fs);
-			EatZeroBytes(fs, 2);
-
-			setup.Diffs.Diff(DiffLocationEnum.Front).Type = (DiffTypeEnum)ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Front).ViscousTorque.Value = ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Front).PowerLocking.Value = ReadByte(fs);
-			setup.Diffs.Diff(DiffLocationEnum.Front).CoastLocking.Value = ReadByte(fs);
-
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.TyrePressure.Value = ReadUshort(fs);
-			setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.TyrePressure.Value = ReadUshort(fs);
-
-			fs.Close();
-
-			return setup;
 		}
 
 		/// <summary>
@@ -314,8 +320,8 @@ namespace Galrora.LFS.File.Setup.Storage
 			carType = GetCarTypeFromFilenamePrefix(fi.Name.Substring(0, pos));
 			setupName = fi.Name.Substring(pos);
 
-			// Only an exact lowercase ".set" suffix is stripped here.
-			if (setupName.EndsWith(SetupFileExtension))
+			// The suffix is stripped in any case, as the extension check above allows.
+			if (setupName.ToLower().EndsWith(SetupFileExtension))
 			{
 				setupName = setupName.Remove(setupName.Length - SetupFileExtension.Length);
 			}
@@ -339,11 +345,19 @@ namespace Galrora.LFS.File.Setup.Storage
 		}
 
 		/// <summary>
-		/// Narrows the int from FileStream.ReadByte to a byte.
+		/// Narrows the int from FileStream.ReadByte to a byte. The end of the file (-1) throws, so a
+		/// short file is refused instead of reading 255s.
 		/// </summary>
 		static byte ReadByte(FileStream fs)
 		{
-			return (byte)fs.ReadByte();
+			int value = fs.ReadByte();
+
+			if (value == -1)
+			{
+				throw new EndOfStreamException("The file ended before the whole setup was read.");
+			}
+
+			return (byte)value;
 		}
 
 		static byte[] ReadBytes(FileStream fs, int count)
@@ -401,116 +415,122 @@ namespace Galrora.LFS.File.Setup.Storage
 			FileInfo fi = new FileInfo(filename);
 			FileStream fs = fi.OpenWrite();
 
-			WriteString(fs, FileHeader);
-			// Writes the zero byte after the header that ReadSetup checks with EatZeroBytes(fs,
-			// 1).
-			WriteByte(fs);
-			WriteByte(fs, ExpectedVersion);
-			WriteByte(fs, ExpectedRevision);
-			WriteBytes(fs, new byte[] {0, 0, 0});
+			// The finally closes the file even when a write fails.
+			try
+			{
+				WriteString(fs, FileHeader);
+				// Writes the zero byte after the header that ReadSetup checks with EatZeroBytes(fs,
+				// 1).
+				WriteByte(fs);
+				WriteByte(fs, ExpectedVersion);
+				WriteByte(fs, ExpectedRevision);
+				WriteBytes(fs, new byte[] {0, 0, 0});
 
-			// The literal 1 equals SymmetricalSetup. Both flags go into bits 0 and 1, as ReadSetup
-			// expects.
-			byte value = (byte)((setup.Geometry.IsSymmetrical ? 1 : 0) + (setup.TractionControl.Enabled ? TractionControlEnabled : 0));
-			WriteByte(fs, value);
+				// The literal 1 equals SymmetricalSetup. Both flags go into bits 0 and 1, as ReadSetup
+				// expects.
+				byte value = (byte)((setup.Geometry.IsSymmetrical ? 1 : 0) + (setup.TractionControl.Enabled ? TractionControlEnabled : 0));
+				WriteByte(fs, value);
 
-			WriteBytes(fs, new byte[] { 0, 0 });
+				WriteBytes(fs, new byte[] { 0, 0 });
 
-			WriteByte(fs, (byte)setup.TyreBrand);
-			WriteFloat(fs, setup.Brakes.BrakeStrength.Value);
-			WriteByte(fs, setup.Downforce.RearWingAngle.Value);
-			WriteByte(fs, setup.Downforce.FrontWingAngle.Value);
-			WriteBytes(fs, new byte[] { 0, 0 });
+				WriteByte(fs, (byte)setup.TyreBrand);
+				WriteFloat(fs, setup.Brakes.BrakeStrength.Value);
+				WriteByte(fs, setup.Downforce.RearWingAngle.Value);
+				WriteByte(fs, setup.Downforce.FrontWingAngle.Value);
+				WriteBytes(fs, new byte[] { 0, 0 });
 
-			WriteByte(fs, setup.Geometry.MaxSteeringLock.Value);
-			WriteByte(fs, setup.Geometry.ParallelSteer.Value);
-			WriteByte(fs, setup.Brakes.BrakeBalance.Value);
-			WriteByte(fs, setup.Brakes.EngineBrakeReduction.Value);
+				WriteByte(fs, setup.Geometry.MaxSteeringLock.Value);
+				WriteByte(fs, setup.Geometry.ParallelSteer.Value);
+				WriteByte(fs, setup.Brakes.BrakeBalance.Value);
+				WriteByte(fs, setup.Brakes.EngineBrakeReduction.Value);
 
-			WriteByte(fs, (byte)setup.Diffs.Diff(DiffLocationEnum.Centre).Type);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Centre).ViscousTorque.Value);
-			// Zero padding between centre viscous torque and torque split, matching the reader.
-			WriteByte(fs);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Centre).TorqueSplit.Value);
+				WriteByte(fs, (byte)setup.Diffs.Diff(DiffLocationEnum.Centre).Type);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Centre).ViscousTorque.Value);
+				// Zero padding between centre viscous torque and torque split, matching the reader.
+				WriteByte(fs);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Centre).TorqueSplit.Value);
 
-			// Same order as ReadSetup: gear 7, final drive, then gears 1 to 6.
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear7).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.FinalDrive).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear1).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear2).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear3).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear4).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear5).Ratio.BaseValue);		
-			WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear6).Ratio.BaseValue);
+				// Same order as ReadSetup: gear 7, final drive, then gears 1 to 6.
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear7).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.FinalDrive).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear1).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear2).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear3).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear4).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear5).Ratio.BaseValue);		
+				WriteUshort(fs, (ushort)setup.GearRatios.GearRatio(GearRatioTypeEnum.Gear6).Ratio.BaseValue);
 
-			// Packs the seats as the reader unpacks them. For example, front = 1 and rear left = 2
-			// gives 1 + (2 << 2) = 9.
-			int p1 = (int)setup.Passengers.Passenger(PassengerLocationEnum.Front);
-			int p2 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearLeft)) << 2;
-			int p3 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearCentre)) << 4;
-			int p4 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearRight)) << 6;
-			int total = p1 + p2 + p3 + p4;
+				// Packs the seats as the reader unpacks them. For example, front = 1 and rear left = 2
+				// gives 1 + (2 << 2) = 9.
+				int p1 = (int)setup.Passengers.Passenger(PassengerLocationEnum.Front);
+				int p2 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearLeft)) << 2;
+				int p3 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearCentre)) << 4;
+				int p4 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearRight)) << 6;
+				int total = p1 + p2 + p3 + p4;
 
-			// Only the low 8 bits are kept, so each passenger value must fit in two bits to avoid
-			// spilling into the next seat.
-			value = (byte)total;
-			WriteByte(fs, value);
+				// Only the low 8 bits are kept, so each passenger value must fit in two bits to avoid
+				// spilling into the next seat.
+				value = (byte)total;
+				WriteByte(fs, value);
 
-			WriteByte(fs, (byte)setup.RoofPosition);
+				WriteByte(fs, (byte)setup.RoofPosition);
 
-			WriteByte(fs, (byte)setup.TractionControl.Slip.BaseValue);
-			WriteByte(fs, setup.TractionControl.EngageSpeed.Value);
+				WriteByte(fs, (byte)setup.TractionControl.Slip.BaseValue);
+				WriteByte(fs, setup.TractionControl.EngageSpeed.Value);
 
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringTravel.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringStiffness.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).CompressionDamping.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).ReboundDamping.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).AntiRollBarStiffness.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringTravel.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).SpringStiffness.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).CompressionDamping.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).ReboundDamping.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Rear).AntiRollBarStiffness.Value);
 
-			WriteBytes(fs, new byte[] { 0, 0, 0, 0 });
+				WriteBytes(fs, new byte[] { 0, 0, 0, 0 });
 
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).ToeIn.BaseValue);
-			// Rear axle writes zero where the front axle stores caster.
-			WriteByte(fs);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).TyreType);
-			WriteByte(fs);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.Camber.BaseValue);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.Camber.BaseValue);
-			WriteBytes(fs, new byte[] { 0, 0 });
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).ToeIn.BaseValue);
+				// Rear axle writes zero where the front axle stores caster.
+				WriteByte(fs);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).TyreType);
+				WriteByte(fs);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.Camber.BaseValue);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.Camber.BaseValue);
+				WriteBytes(fs, new byte[] { 0, 0 });
 
-			WriteByte(fs, (byte)setup.Diffs.Diff(DiffLocationEnum.Rear).Type);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Rear).ViscousTorque.Value);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Rear).PowerLocking.Value);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Rear).CoastLocking.Value);
+				WriteByte(fs, (byte)setup.Diffs.Diff(DiffLocationEnum.Rear).Type);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Rear).ViscousTorque.Value);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Rear).PowerLocking.Value);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Rear).CoastLocking.Value);
 
-			WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.TyrePressure.Value);
-			WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.TyrePressure.Value);
+				WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).LeftWheel.TyrePressure.Value);
+				WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Rear).RightWheel.TyrePressure.Value);
 
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringTravel.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringStiffness.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).CompressionDamping.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value);
-			WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).AntiRollBarStiffness.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringTravel.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringStiffness.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).CompressionDamping.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value);
+				WriteFloat(fs, setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).AntiRollBarStiffness.Value);
 
-			WriteBytes(fs, new byte[] { 0, 0, 0, 0 });
+				WriteBytes(fs, new byte[] { 0, 0, 0, 0 });
 
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).ToeIn.BaseValue);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).Caster.BaseValue);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).TyreType);
-			WriteByte(fs);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.Camber.BaseValue);
-			WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.Camber.BaseValue);
-			WriteBytes(fs, new byte[] { 0, 0 });
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).ToeIn.BaseValue);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).Caster.BaseValue);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).TyreType);
+				WriteByte(fs);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.Camber.BaseValue);
+				WriteByte(fs, (byte)setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.Camber.BaseValue);
+				WriteBytes(fs, new byte[] { 0, 0 });
 
-			WriteByte(fs, (byte)setup.Diffs.Diff(DiffLocationEnum.Front).Type);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Front).ViscousTorque.Value);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Front).PowerLocking.Value);
-			WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Front).CoastLocking.Value);
+				WriteByte(fs, (byte)setup.Diffs.Diff(DiffLocationEnum.Front).Type);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Front).ViscousTorque.Value);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Front).PowerLocking.Value);
+				WriteByte(fs, setup.Diffs.Diff(DiffLocationEnum.Front).CoastLocking.Value);
 
-			WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.TyrePressure.Value);
-			WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.TyrePressure.Value);
-
-			fs.Close();
+				WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).LeftWheel.TyrePressure.Value);
+				WriteUshort(fs, setup.Geometry.GeometryArea(GeometryAreaLocationEnum.Front).RightWheel.TyrePressure.Value);
+			}
+			finally
+			{
+				fs.Close();
+			}
 		}
 
 		#region Local Writing Functions
