@@ -370,6 +370,8 @@ namespace Galrora.LfsSetupMerge
 			SetupConfigForm form = new SetupConfigForm(setup);
 
 			DialogResult result = form.ShowDialog(parent);
+			// A form shown modally is not disposed when it closes, so it is released here.
+			form.Dispose();
 
 			if (result == System.Windows.Forms.DialogResult.OK)
 			{
