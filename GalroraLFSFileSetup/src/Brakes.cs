@@ -7,11 +7,11 @@ namespace Galrora.LFS.File.Setup
     {
         // Units, min and max values for each of the ranged values
         private const string BrakeStrengthUnits = "Nm";
-        private const float BrakeStrengthMin = (float)0;
+        private const float BrakeStrengthMin = 0;
         /// <summary>
         /// Brake strength is a float from 0 to 4000 Nm.
         /// </summary>
-        private const float BrakeStrengthMax = (float)0xfa0;  // 4000
+        private const float BrakeStrengthMax = 4000;
 
         private const string BrakeBalanceUnits = "%";
         /// <summary>

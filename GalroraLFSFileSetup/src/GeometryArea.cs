@@ -15,8 +15,8 @@ namespace Galrora.LFS.File.Setup
         /// Base 0..18 maps to -0.9..0.9 degrees, so each base step is 0.1 degree and base 9 is zero
         /// toe.
         /// </summary>
-        private const double ToeInMin = (double)-0.9;
-        private const double ToeInMax = (double)0.9;
+        private const double ToeInMin = -0.9;
+        private const double ToeInMax = 0.9;
 
         private const string CasterUnits = "Deg";
         private const byte CasterBaseMin = 0;
@@ -24,8 +24,8 @@ namespace Galrora.LFS.File.Setup
         /// Base 0..60 maps to 0..6 degrees, so each base step is 0.1 degree.
         /// </summary>
         private const byte CasterBaseMax = 60;
-        private const double CasterMin = (double)0;
-        private const double CasterMax = (double)6;
+        private const double CasterMin = 0;
+        private const double CasterMax = 6;
 
         private GeometryAreaLocationEnum _location;
         private bool _isSymmetrical;

@@ -13,27 +13,27 @@ namespace Galrora.LFS.File.Setup
         /// Every bound here is the full float range, so any finite value passes; the initial value,
         /// taken from Min, is Single.MinValue.
         /// </summary>
-        private const float SpringTravelMin = (float)Single.MinValue;
-        private const float SpringTravelMax = (float)Single.MaxValue;
+        private const float SpringTravelMin = Single.MinValue;
+        private const float SpringTravelMax = Single.MaxValue;
 
         private const string SpringStiffnessUnits = "kN/m";
-        private const float SpringStiffnessMin = (float)Single.MinValue;
-        private const float SpringStiffnessMax = (float)Single.MaxValue;
+        private const float SpringStiffnessMin = Single.MinValue;
+        private const float SpringStiffnessMax = Single.MaxValue;
 
         /// <summary>
         /// The damping and anti-roll bar values share the kN/m units label.
         /// </summary>
         private const string CompressionDampingUnits = "kN/m";
-        private const float CompressionDampingMin = (float)Single.MinValue;
-        private const float CompressionDampingMax = (float)Single.MaxValue;
+        private const float CompressionDampingMin = Single.MinValue;
+        private const float CompressionDampingMax = Single.MaxValue;
 
         private const string ReboundDampingUnits = "kN/m";
-        private const float ReboundDampingMin = (float)Single.MinValue;
-        private const float ReboundDampingMax = (float)Single.MaxValue;
+        private const float ReboundDampingMin = Single.MinValue;
+        private const float ReboundDampingMax = Single.MaxValue;
 
         private const string AntiRollBarStiffnessUnits = "kN/m";
-        private const float AntiRollBarStiffnessMin = (float)Single.MinValue;
-        private const float AntiRollBarStiffnessMax = (float)Single.MaxValue;
+        private const float AntiRollBarStiffnessMin = Single.MinValue;
+        private const float AntiRollBarStiffnessMax = Single.MaxValue;
 
         private SuspensionLocationEnum _location;
         private RangedValue<float> _springTravel =

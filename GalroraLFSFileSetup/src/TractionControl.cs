@@ -14,8 +14,8 @@ namespace Galrora.LFS.File.Setup
         /// </summary>
         private const UInt64 SlipBaseMin = 0;
         private const UInt64 SlipBaseMax = 100;
-        private const double SlipMin = (double)0;
-        private const double SlipMax = (double)10;
+        private const double SlipMin = 0;
+        private const double SlipMax = 10;
 
         private const string EngageSpeedUnits = "m/s";
         private const byte EngageSpeedMin = 0;

@@ -19,8 +19,8 @@ namespace Galrora.LFS.File.Setup
         /// Base 0..90 maps to -4.5..4.5 degrees, so each base step is 0.1 degree and base 45 is
         /// zero camber.
         /// </summary>
-        private const double CamberMin = (double)-4.5;
-        private const double CamberMax = (double)4.5;
+        private const double CamberMin = -4.5;
+        private const double CamberMax = 4.5;
 
         private WheelLocationEnum _location;
         private RangedValue<ushort> _tyrePressure =
