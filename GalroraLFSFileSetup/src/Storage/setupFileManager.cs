@@ -426,9 +426,8 @@ namespace Galrora.LFS.File.Setup.Storage
 				WriteByte(fs, ExpectedRevision);
 				WriteBytes(fs, new byte[] {0, 0, 0});
 
-				// The literal 1 equals SymmetricalSetup. Both flags go into bits 0 and 1, as ReadSetup
-				// expects.
-				byte value = (byte)((setup.Geometry.IsSymmetrical ? 1 : 0) + (setup.TractionControl.Enabled ? TractionControlEnabled : 0));
+				// Both flags go into bits 0 and 1, as ReadSetup expects.
+				byte value = (byte)((setup.Geometry.IsSymmetrical ? SymmetricalSetup : 0) + (setup.TractionControl.Enabled ? TractionControlEnabled : 0));
 				WriteByte(fs, value);
 
 				WriteBytes(fs, new byte[] { 0, 0 });
@@ -466,11 +465,10 @@ namespace Galrora.LFS.File.Setup.Storage
 				int p2 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearLeft)) << 2;
 				int p3 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearCentre)) << 4;
 				int p4 = ((int)setup.Passengers.Passenger(PassengerLocationEnum.RearRight)) << 6;
-				int total = p1 + p2 + p3 + p4;
 
 				// Only the low 8 bits are kept, so each passenger value must fit in two bits to avoid
 				// spilling into the next seat.
-				value = (byte)total;
+				value = (byte)(p1 + p2 + p3 + p4);
 				WriteByte(fs, value);
 
 				WriteByte(fs, (byte)setup.RoofPosition);
