@@ -58,7 +58,7 @@ namespace Galrora.LFS.File.Setup.Merge
 
             AverageValue frontARB = new AverageValue();
             AverageValue frontCompDamping = new AverageValue();
-            AverageValue frontReolDamping = new AverageValue();
+            AverageValue frontReboundDamping = new AverageValue();
             AverageValue frontSpringStiffness = new AverageValue();
             AverageValue frontSpringTravel = new AverageValue();
             AverageValue rearARB = new AverageValue();
@@ -147,7 +147,7 @@ namespace Galrora.LFS.File.Setup.Merge
 
                 frontARB.AddValue(setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).AntiRollBarStiffness.Value);
                 frontCompDamping.AddValue(setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).CompressionDamping.Value);
-                frontReolDamping.AddValue(setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value);
+                frontReboundDamping.AddValue(setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value);
                 frontSpringStiffness.AddValue(setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringStiffness.Value);
                 frontSpringTravel.AddValue(setup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringTravel.Value);
 
@@ -243,7 +243,7 @@ namespace Galrora.LFS.File.Setup.Merge
            
             mergedSetup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).AntiRollBarStiffness.Value = frontARB.AverageAsFloat;
             mergedSetup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).CompressionDamping.Value = frontCompDamping.AverageAsFloat;
-            mergedSetup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value = frontReolDamping.AverageAsFloat;
+            mergedSetup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).ReboundDamping.Value = frontReboundDamping.AverageAsFloat;
             mergedSetup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringStiffness.Value = frontSpringStiffness.AverageAsFloat;
             mergedSetup.SuspensionLocations.Suspension(SuspensionLocationEnum.Front).SpringTravel.Value = frontSpringTravel.AverageAsFloat;
 
