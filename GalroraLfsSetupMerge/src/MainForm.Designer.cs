@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 namespace Galrora.LfsSetupMerge
 {
-#pragma warning disable ReSharper disable
     partial class MainForm
     {
         private IContainer components;
@@ -118,5 +117,4 @@ namespace Galrora.LfsSetupMerge
             this.ResumeLayout(false);
         }
     }
-#pragma warning restore ReSharper enable
 }

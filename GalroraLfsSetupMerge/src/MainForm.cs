@@ -11,7 +11,6 @@ using Galrora.LFS.File.Setup.Storage;
 // ReSharper disable LocalizableElement
 namespace Galrora.LfsSetupMerge
 {
-#pragma warning disable ReSharper disable
     // ReSharper disable once RedundantNameQualifier
     public partial class MainForm : System.Windows.Forms.Form
     {
