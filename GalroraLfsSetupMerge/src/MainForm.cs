@@ -124,16 +124,16 @@ namespace Galrora.LfsSetupMerge
             // IndexOf returns -1 when the list has no All entry, and then no index is skipped.
             int allIndex = this.SetupFileList.Items.IndexOf(AllItems);
             List<Setup> setupList = new List<Setup>();
-            for (int i = this.SetupFileList.Items.Count, x = 0; x < i; x++)
+            for (int count = this.SetupFileList.Items.Count, i = 0; i < count; i++)
             {
                 // The All entry maps to a null FileInfo, so it must never be read as a setup.
-                if (x == allIndex)
+                if (i == allIndex)
                     continue;
 
-                if (!this.SetupFileList.GetItemChecked(x))
+                if (!this.SetupFileList.GetItemChecked(i))
                     continue;
 
-                string key = this.SetupFileList.Items[x].ToString();
+                string key = this.SetupFileList.Items[i].ToString();
                 // Keys are the names as added to the list, so each ticked name has a matching
                 // entry.
                 FileInfo fi = this._availableSetups[key];
@@ -146,7 +146,6 @@ namespace Galrora.LfsSetupMerge
 
         private void SetupListChecked(ItemCheckEventArgs e)
         {
-            string key = this.SetupFileList.Items[e.Index].ToString();
             int allIndex = this.SetupFileList.Items.IndexOf(AllItems);
             int itemCount = this.SetupFileList.Items.Count;
             if (e.Index == allIndex)
@@ -187,7 +186,7 @@ namespace Galrora.LfsSetupMerge
                         // Starts true and becomes false only if some other setup is still
                         // unchecked; the item being checked now is skipped because its old
                         // unchecked state is still reported.
-                        bool anyUnchecked = true;
+                        bool allChecked = true;
                         for (int i = 0; i < itemCount; i++)
                         {
                             if (i == allIndex)
@@ -198,13 +197,13 @@ namespace Galrora.LfsSetupMerge
                             // but it is any other item that is unchecked, so abort.
                             if (i != e.Index)
                             {
-                                anyUnchecked = false;
+                                allChecked = false;
                                 break;
                             }
                         }
                         // Example with three setups: when the third is ticked while the first two
                         // already are, the All entry gets ticked too; otherwise it is unticked.
-                        this.SetupFileList.SetItemChecked(allIndex, anyUnchecked);
+                        this.SetupFileList.SetItemChecked(allIndex, allChecked);
                     }
                 }
                 finally
