@@ -151,7 +151,6 @@ namespace Galrora.LFS.File.Setup.Storage
 			{
 				if (ReadString(fs, SetupFileManager.FileHeader.Length) != SetupFileManager.FileHeader)
 				{
-					fs.Close();
 					throw new Exception("The file did not have the expected header of an LFS setup file.");
 				}
 
@@ -161,13 +160,11 @@ namespace Galrora.LFS.File.Setup.Storage
 
 				if (ReadByte(fs) != SetupFileManager.ExpectedVersion)
 				{
-					fs.Close();
 					throw new Exception("The file did not have a version number that is supported by this reader.");
 				}
 
 				if (ReadByte(fs) != SetupFileManager.ExpectedRevision)
 				{
-					fs.Close();
 					throw new Exception("The file did not have a revision number that is supported by this reader.");
 				}
 
